@@ -11,7 +11,7 @@ namespace Verse
 
     public class ThingDef { public string defName; }
 
-    public struct IntVec3 { public int x, z; }
+    public struct IntVec3 { public int x; }
 
     public class Thing
     {
