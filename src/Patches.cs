@@ -10,7 +10,7 @@ namespace DustproofBoots
     [HarmonyPatch(typeof(Pawn_FilthTracker))]
     [HarmonyPatch("Notify_EnteredNewCell")]
     [HarmonyPatch(new Type[] { })]
-    public static class Harmony_DB
+    public static class Harmony_EnteredNewCell
         // stop acquiring dust if wearing boots
     {
         // Returning false skips the original method, so no dust is picked up on the new cell;
@@ -42,7 +42,7 @@ namespace DustproofBoots
     [HarmonyPatch(typeof(Pawn_FilthTracker))]
     [HarmonyPatch("GainFilth")]
     [HarmonyPatch(new Type[] {typeof(ThingDef), typeof(IEnumerable<string>)})]
-    public static class Harmony_DBB
+    public static class Harmony_GainFilth
         // stop gaining filth if wearing boots (sliding on ice, slop, drugs)
     {
         public static bool Prefix(Pawn_FilthTracker __instance)
