@@ -100,9 +100,9 @@ namespace DustproofBoots
                     {
                         // Pawns are read from the thing grid of the target cell, so only a booted
                         // humanlike standing exactly on that cell blocks the trash.
-                        if (thing is Pawn && (thing as Pawn).RaceProps.Humanlike)
+                        if (thing is Pawn pawn && pawn.RaceProps.Humanlike)
                         {
-                            foreach (Apparel item in (thing as Pawn).apparel.WornApparel)
+                            foreach (Apparel item in pawn.apparel.WornApparel)
                             {
                                 if (item.def.defName == "Apparel_DustproofBoots")
                                 {
