@@ -83,15 +83,9 @@ namespace DustproofBoots
     {
         public static bool Prefix(IntVec3 c, Map map, ThingDef filthDef, int count = 1, FilthSourceFlags additionalFlags = FilthSourceFlags.None)
         {
-            bool isTrash;
             // Only Filth_Trash is affected; every other filth type, and a null def, falls through
             // to the original.
             if (filthDef != null && filthDef == ThingDefOf.Filth_Trash)
-                isTrash = true;
-            else
-                isTrash = false;
-
-            if (isTrash == true)
             {
                 // decay-dropped trash, check if there's a pawn wearing boots on the same spot
                 if (map != null && map.IsPlayerHome)
